@@ -1,0 +1,10 @@
+/// <summary>
+/// Empty marker component; it adds no data or behavior.
+/// </summary>
+[System.Serializable]
+public class IsTerrain : UnityEngine.MonoBehaviour
+{
+    public IsTerrain()
+    {
+    }
+}
