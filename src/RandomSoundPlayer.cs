@@ -30,11 +30,11 @@ public class RandomSoundPlayer : MonoBehaviour
 		if (!audioSource)
 		{
 			Debug.Log("missing audiosource in RandomSoundPlayer!");
+			return;
 		}
-		Random.seed = (int)(Time.time);
-		// Random.value times the count, truncated; for example, 3 sounds and a value of 0.5 give
-		// index 1.
-		int index = (int)(Random.value*sounds.Length);
+		// Random.value times the count, truncated and kept below the count, as the value can be 1;
+		// for example, 3 sounds and a value of 0.5 give index 1.
+		int index = Mathf.Min((int)(Random.value*sounds.Length), sounds.Length - 1);
 		audioSource.PlayOneShot(sounds[index]);
 	}
 	

@@ -125,6 +125,7 @@ namespace UnityEngine
         public static float Abs(float f) => System.Math.Abs(f);
         public static float Atan2(float y, float x) => (float)System.Math.Atan2(y, x);
         public static float Max(float a, float b) => System.Math.Max(a, b);
+        public static int Min(int a, int b) => System.Math.Min(a, b);
     }
 
     public static class Random

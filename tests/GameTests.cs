@@ -195,6 +195,22 @@ public class GameTests : Scene
     }
 
     [Fact]
+    public void ARandomSoundPlayerVariesItsClipsAndSkipsAMissingSource()
+    {
+        var grunts = Find<RandomSoundPlayer>("player");
+        grunts.sounds = Enumerable.Range(0, 10).Select(n => new AudioClip("clip" + n, 1)).ToArray();
+        var quiet = new GameObject("quiet").AddComponent<RandomSoundPlayer>();
+        quiet.sounds = grunts.sounds;
+        Debug.log.Clear();
+        Step("0.1");
+        Assert.Equal(new[] { "missing audiosource in RandomSoundPlayer!", "missing audiosource in RandomSoundPlayer!" }, Debug.log);
+        AudioSource.played.Clear();
+        for (var n = 0; n < 10; n++)
+            grunts.Play();
+        Assert.True(AudioSource.played.Distinct().Count() > 1);
+    }
+
+    [Fact]
     public void TheSpawnerSpawnsOnceWhenThePlayerComesNear()
     {
         Assert.Contains("enemies=3", Step("1.1 left"));
