@@ -33,7 +33,7 @@ public class Damageable : UnityEngine.MonoBehaviour
         // HitFromPos makes the player invincible at once, so the state before the hit is kept.
         var theWasInvincible = isInvincible;
         var theHealthHandler = (PlayerHealthHandler) GetComponent(typeof(PlayerHealthHandler));
-        if ((bool)(UnityEngine.Object)theHealthHandler)
+        if (theHealthHandler)
             theHealthHandler.StartCoroutine_Auto(theHealthHandler.HitFromPos(aPos));
         if (theWasInvincible)
             return;
@@ -58,21 +58,21 @@ public class Damageable : UnityEngine.MonoBehaviour
     {
         isDead = true;
         var theHealthHandler = (PlayerHealthHandler) GetComponent(typeof(PlayerHealthHandler));
-        if ((bool)(UnityEngine.Object)theHealthHandler)
+        if (theHealthHandler)
         {
             theHealthHandler.Die();
             return;
         }
         var theColorChanger = (StyleColorChanger) GetComponent(typeof(StyleColorChanger));
-        if ((bool)(UnityEngine.Object)deathEffects)
+        if (deathEffects)
         {
             var theEffects = (UnityEngine.GameObject) UnityEngine.Object.Instantiate(deathEffects, transform.position, transform.rotation);
             // The effects show the colour of the style the enemy died in.
             var theEffectsColorChanger = (MaterialsColorChanger) theEffects.GetComponent(typeof(MaterialsColorChanger));
-            if ((bool)(UnityEngine.Object)theEffectsColorChanger && (bool)(UnityEngine.Object)theColorChanger)
+            if (theEffectsColorChanger && theColorChanger)
                 theEffectsColorChanger.ChangeColors(theColorChanger.StyleColor());
         }
-        if ((bool)(UnityEngine.Object)theColorChanger)
+        if (theColorChanger)
             theColorChanger.OnDeath();
         UnityEngine.Object.Destroy(gameObject);
     }

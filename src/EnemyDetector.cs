@@ -13,11 +13,11 @@ public class EnemyDetector : UnityEngine.MonoBehaviour
 
     public virtual void OnTriggerEnter(UnityEngine.Collider aCollider)
     {
-        if (!(bool)(UnityEngine.Object)listener)
+        if (!listener)
             return;
         var theDamageable = (Damageable) aCollider.GetComponent(typeof(Damageable));
         var theListenerDamageable = (Damageable) listener.GetComponent(typeof(Damageable));
-        if ((bool)(UnityEngine.Object)theDamageable && theDamageable.team != theListenerDamageable.team)
+        if (theDamageable && theDamageable.team != theListenerDamageable.team)
             listener.SendMessage("TouchedEnemyObject", aCollider.gameObject);
     }
 }

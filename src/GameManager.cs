@@ -53,7 +53,7 @@ public class GameManager
     /// </summary>
     public virtual PlayerGameLogic PlayerLogic()
     {
-        if (!(bool)(UnityEngine.Object)playerLogic)
+        if (!playerLogic)
             playerLogic = (PlayerGameLogic) UnityEngine.Object.FindObjectOfType(typeof(PlayerGameLogic));
         return playerLogic;
     }

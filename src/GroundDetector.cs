@@ -14,14 +14,14 @@ public class GroundDetector : UnityEngine.MonoBehaviour
 
     public virtual void OnTriggerEnter(UnityEngine.Collider aCollider)
     {
-        if ((bool)(UnityEngine.Object)aCollider.GetComponent(typeof(IsTerrain)))
+        if (aCollider.GetComponent(typeof(IsTerrain)))
             terrainCount = terrainCount + 1;
         onGround = terrainCount > 0;
     }
 
     public virtual void OnTriggerExit(UnityEngine.Collider aCollider)
     {
-        if ((bool)(UnityEngine.Object)aCollider.GetComponent(typeof(IsTerrain)))
+        if (aCollider.GetComponent(typeof(IsTerrain)))
             terrainCount = terrainCount - 1;
         onGround = terrainCount > 0;
     }

@@ -16,7 +16,7 @@ public class Knockable : UnityEngine.MonoBehaviour
     public virtual System.Collections.IEnumerator KnockbackFromPos(UnityEngine.Vector3 aPos, float aKnockback, float aKnockSecs)
     {
         // Without a rigidbody the coroutine ends at once and does nothing.
-        if (((bool)(UnityEngine.Object)this.rigidbody))
+        if (this.rigidbody)
         {
             var theGetUpTime = 0.2f;
             var theUsedGravity = this.rigidbody.useGravity;

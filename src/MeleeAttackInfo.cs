@@ -21,7 +21,7 @@ public class MeleeAttackInfo : UnityEngine.MonoBehaviour
 
     public virtual void SpawnHitPrefab()
     {
-        if ((bool)(UnityEngine.Object)hitPrefab)
+        if (hitPrefab)
             UnityEngine.Object.Instantiate(hitPrefab, transform.position, transform.rotation);
     }
 }

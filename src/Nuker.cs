@@ -29,7 +29,7 @@ public class Nuker : UnityEngine.MonoBehaviour
         for (var theCount = theColliders.Length; theIndex < theCount; theIndex++)
         {
             var theDamageable = (Damageable) theColliders[theIndex].GetComponent(typeof(Damageable));
-            if ((bool)(UnityEngine.Object)theDamageable && theDamageable.team != Team.ePlayer)
+            if (theDamageable && theDamageable.team != Team.ePlayer)
                 theDamageable.TakeDamage(5000, theColliders[theIndex].ClosestPointOnBounds(transform.position));
         }
     }

@@ -117,7 +117,7 @@ public class PlayerActionController : UnityEngine.MonoBehaviour
         // fire check later in the same frame.
         isMeleeing = true;
         // Removes a hitbox left over from an earlier attack before a new one is made.
-        if ((bool)(UnityEngine.Object)currentMeleeAttackObject)
+        if (currentMeleeAttackObject)
             UnityEngine.Object.Destroy(currentMeleeAttackObject);
         randomGruntSounds.Play();
         var theDashTime = 0.5f;
@@ -132,7 +132,7 @@ public class PlayerActionController : UnityEngine.MonoBehaviour
         playerMovement.StartCoroutine_Auto(playerMovement.DashInLookDir(theDashTime, 30));
         yield return new UnityEngine.WaitForSeconds(theDashTime);
         // The hitbox may already be gone, so it is checked before it is destroyed.
-        if ((bool)(UnityEngine.Object)currentMeleeAttackObject)
+        if (currentMeleeAttackObject)
             UnityEngine.Object.Destroy(currentMeleeAttackObject);
         isMeleeing = false;
     }
@@ -144,7 +144,7 @@ public class PlayerActionController : UnityEngine.MonoBehaviour
     private System.Collections.IEnumerator StartKickAttack()
     {
         isMeleeing = true;
-        if ((bool)(UnityEngine.Object)currentMeleeAttackObject)
+        if (currentMeleeAttackObject)
             UnityEngine.Object.Destroy(currentMeleeAttackObject);
         randomGruntSounds.Play();
         var theDashTime = 0.5f;
@@ -154,7 +154,7 @@ public class PlayerActionController : UnityEngine.MonoBehaviour
         ((EnemyDetector) currentMeleeAttackObject.GetComponent(typeof(EnemyDetector))).listener = gameObject;
         playerMovement.StartCoroutine_Auto(playerMovement.DashInLookDir(theDashTime, 15));
         yield return new UnityEngine.WaitForSeconds(theDashTime);
-        if ((bool)(UnityEngine.Object)currentMeleeAttackObject)
+        if (currentMeleeAttackObject)
             UnityEngine.Object.Destroy(currentMeleeAttackObject);
         isMeleeing = false;
     }
@@ -193,24 +193,24 @@ public class PlayerActionController : UnityEngine.MonoBehaviour
     {
         // Touches are handled only while a hitbox exists, that is, during a dash. Afterwards the
         // hitbox detector's listener is cleared, even when the hitbox has no MeleeAttackInfo.
-        if ((bool)(UnityEngine.Object)currentMeleeAttackObject)
+        if (currentMeleeAttackObject)
         {
             var theAttackInfo = (MeleeAttackInfo) currentMeleeAttackObject.GetComponent(typeof(MeleeAttackInfo));
-            if ((bool)(UnityEngine.Object)theAttackInfo)
+            if (theAttackInfo)
             {
                 theAttackInfo.SpawnHitPrefab();
                 var theDamageable = (Damageable) aEnemyObject.GetComponent(typeof(Damageable));
                 // Melee damage is non-lethal and cast to int, so a damage of 30.7 deals 30.
-                if ((bool)(UnityEngine.Object)theDamageable)
+                if (theDamageable)
                     theDamageable.TakeNonLethalDamage((int) theAttackInfo.damage, currentMeleeAttackObject.transform.position);
                 var theKnockable = (Knockable) aEnemyObject.GetComponent(typeof(Knockable));
                 // The knockback runs as a coroutine on the enemy's own Knockable and pushes the
                 // enemy away from the hitbox's position, not the player's.
-                if ((bool)(UnityEngine.Object)theKnockable)
+                if (theKnockable)
                     theKnockable.StartCoroutine_Auto(theKnockable.KnockbackFromPos(currentMeleeAttackObject.transform.position, theAttackInfo.knockback, theAttackInfo.knockdownTime));
                 // Lets the enemy react to the style of the hitbox that hit it.
                 var theColorChanger = (StyleColorChanger) aEnemyObject.GetComponent(typeof(StyleColorChanger));
-                if ((bool)(UnityEngine.Object)theColorChanger)
+                if (theColorChanger)
                     theColorChanger.HitByStyle(theAttackInfo.style);
             }
 

@@ -45,7 +45,7 @@ public class PlayerGameLogic : UnityEngine.MonoBehaviour
         combo = combo + 1;
         var theIndex = (int) actionController.FightStyle();
         superPercents[theIndex] = superPercents[theIndex] + superPercentPerKill;
-        if (theStyleChanged && (bool)(UnityEngine.Object)styleChangeSounds)
+        if (theStyleChanged && styleChangeSounds)
             yield return StartCoroutine_Auto(styleChangeSounds.PlayNextSound());
     }
 

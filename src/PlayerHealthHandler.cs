@@ -34,7 +34,7 @@ public class PlayerHealthHandler : MonoBehaviour
 		var loc_pos = this.transform.position;
 		loc_pos.y += 1;
 		Instantiate(deathEffects, loc_pos,Quaternion.identity);
-		((PlayerGameLogic)(GetComponent(typeof(PlayerGameLogic)))).StartCoroutine(((PlayerGameLogic)(GetComponent(typeof(PlayerGameLogic)))).OnDeath());
+		((PlayerGameLogic)GetComponent(typeof(PlayerGameLogic))).StartCoroutine(((PlayerGameLogic)GetComponent(typeof(PlayerGameLogic))).OnDeath());
 		// Zero scale hides the model while the object stays alive, so the OnDeath coroutine
 		// started on it keeps running.
 		this.transform.localScale = Vector3.zero;

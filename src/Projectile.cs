@@ -47,7 +47,7 @@ public class Projectile : MonoBehaviour
 				}
 			}
 		}
-		if (dieOnGroundHit && (IsTerrain)aCollider.gameObject.GetComponent(typeof(IsTerrain)))
+		if (dieOnGroundHit && aCollider.gameObject.GetComponent(typeof(IsTerrain)))
 		{
 			Destroy(this.gameObject);
 		}
