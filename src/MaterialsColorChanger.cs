@@ -13,10 +13,7 @@ public class MaterialsColorChanger : UnityEngine.MonoBehaviour
 
     public virtual void ChangeColors(UnityEngine.Color aColor)
     {
-        var theIndex = 0;
-        var theRenderers = this.changedRenderers;
-
-        for (var theCount = theRenderers.Length; theIndex < theCount; theIndex++)
-            theRenderers[theIndex].material.color = aColor;
+        foreach (var theRenderer in changedRenderers)
+            theRenderer.material.color = aColor;
     }
 }

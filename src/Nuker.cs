@@ -23,14 +23,13 @@ public class Nuker : UnityEngine.MonoBehaviour
     {
         yield return new UnityEngine.WaitForSeconds(nukeDelay);
         var theColliders = UnityEngine.Physics.OverlapSphere(transform.position, nukeRadius);
-        var theIndex = 0;
 
         // An object with several colliders inside the sphere is damaged once per collider.
-        for (var theCount = theColliders.Length; theIndex < theCount; theIndex++)
+        foreach (var theCollider in theColliders)
         {
-            var theDamageable = (Damageable) theColliders[theIndex].GetComponent(typeof(Damageable));
+            var theDamageable = (Damageable) theCollider.GetComponent(typeof(Damageable));
             if (theDamageable && theDamageable.team != Team.ePlayer)
-                theDamageable.TakeDamage(5000, theColliders[theIndex].ClosestPointOnBounds(transform.position));
+                theDamageable.TakeDamage(5000, theCollider.ClosestPointOnBounds(transform.position));
         }
     }
 }

@@ -17,14 +17,10 @@ public class PlayerTriggeredSpawner : MonoBehaviour
 	public GameObject spawnedObject;
 	public virtual void  FixedUpdate()
 	{
-		Collider[] loc_hitColliders = Physics.OverlapSphere(this.transform.position, detectionRadius);
-		Collider hitCollider;
-		PlayerGameLogic playerGameLogic;
-		var loc2_enum = ((IEnumerable)(loc_hitColliders)).GetEnumerator();
-		while (loc2_enum.MoveNext()) 
+		Collider[] hitColliders = Physics.OverlapSphere(this.transform.position, detectionRadius);
+		foreach (Collider hitCollider in hitColliders)
 		{
-			hitCollider = (Collider)loc2_enum.Current;
-			playerGameLogic = (PlayerGameLogic)hitCollider.GetComponent(typeof(PlayerGameLogic));
+			PlayerGameLogic playerGameLogic = (PlayerGameLogic)hitCollider.GetComponent(typeof(PlayerGameLogic));
 			if (playerGameLogic)
 			{
 				Spawn();

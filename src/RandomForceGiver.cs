@@ -14,11 +14,8 @@ public class RandomForceGiver : MonoBehaviour
 	public float force = 50;
 	public virtual void  Start()
 	{	
-		Rigidbody aRigidbody;
-		var loc_enum = ((IEnumerable)(rigidbodies)).GetEnumerator();
-		while (loc_enum.MoveNext()) 
+		foreach (Rigidbody aRigidbody in rigidbodies)
 		{
-			aRigidbody = (Rigidbody)loc_enum.Current;
 			aRigidbody.AddForce(Random.insideUnitSphere*force);
 			aRigidbody.angularVelocity = Random.onUnitSphere;
 		}
