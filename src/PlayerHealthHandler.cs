@@ -31,9 +31,9 @@ public class PlayerHealthHandler : MonoBehaviour
 	{
 		isDead = true;
 		textSpawner.DisplayText("GAME OVER");
-		var loc_pos = this.transform.position;
-		loc_pos.y += 1;
-		Instantiate(deathEffects, loc_pos,Quaternion.identity);
+		var effectsPos = this.transform.position;
+		effectsPos.y += 1;
+		Instantiate(deathEffects, effectsPos,Quaternion.identity);
 		((PlayerGameLogic)GetComponent(typeof(PlayerGameLogic))).StartCoroutine(((PlayerGameLogic)GetComponent(typeof(PlayerGameLogic))).OnDeath());
 		// Zero scale hides the model while the object stays alive, so the OnDeath coroutine
 		// started on it keeps running.

@@ -70,10 +70,10 @@ public class PlayerMovementController : MonoBehaviour
 			HandleMoveInput();
 			HandleLookInput();	
 		}
-		var loc_pos = this.transform.position;
+		var pos = this.transform.position;
 		// Any drift off the z = 0 plane from collisions or the dash is removed each frame.
-		loc_pos.z =0;
-		this.transform.position = loc_pos;
+		pos.z =0;
+		this.transform.position = pos;
 	}
 	
 	void  DashUpdate()

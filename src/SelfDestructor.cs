@@ -41,8 +41,7 @@ public class SelfDestructor : MonoBehaviour
 				float scaler = 1 - ((timer - unshrinkTime) / shrinkTime);
 				// The scale never reaches exactly zero before the object is destroyed.
 				scaler = Mathf.Max(0.01f, scaler);
-				var loc_scale = originalScale * scaler;
-				transform.localScale = loc_scale;
+				transform.localScale = originalScale * scaler;
 			}
 		}
 	}
