@@ -35,8 +35,8 @@ public class OrderedSoundPlayer : UnityEngine.MonoBehaviour
             theNextIndex = 0;
         UnityEngine.Debug.Log(Boo.Lang.Runtime.RuntimeServices.op_Addition("Next sound playing! next index: ", theNextIndex));
         var thePlayedClip = orderedSounds[theNextIndex];
-        audioSource.PlayOneShot(orderedSounds[theNextIndex]);
-        UnityEngine.PlayerPrefs.SetInt(orderedSoundKey, theNextIndex = theNextIndex + 1);
+        audioSource.PlayOneShot(thePlayedClip);
+        UnityEngine.PlayerPrefs.SetInt(orderedSoundKey, theNextIndex + 1);
         if (hushesMusic)
         {
             GameManager.Singleton().MusicPlayer().HushMusic();

@@ -30,7 +30,7 @@ public class ProjectileLauncher : MonoBehaviour
 	{
 		// Example: timeBetweenShots 0.5, last shot at 2.0; at 2.3 the gap of 0.3 is within the
 		// cooldown, so this returns false, and from just after 2.5 it returns true.
-		return ((Time.time - lastShootTime) <= timeBetweenShots)? false : true;
+		return Time.time - lastShootTime > timeBetweenShots;
 	}
 
 	public virtual void  ShootAtPos(Vector3 aPos)
@@ -42,12 +42,12 @@ public class ProjectileLauncher : MonoBehaviour
 			// Only the direction comes from the target; speed is always projectileSpeed, however
 			// far away aPos is.
 			projectile.rigidbody.velocity = (aPos - shootingTransform.position).normalized*projectileSpeed;
-			GameObject statusEffect;
+			GameObject shootingEffect;
 			if (shootingEffects)
 			{
-				statusEffect = (GameObject)Instantiate(shootingEffects, effectsTransform.position, effectsTransform.rotation);
+				shootingEffect = (GameObject)Instantiate(shootingEffects, effectsTransform.position, effectsTransform.rotation);
 				// Parenting makes the muzzle effect follow the launcher as it moves.
-				statusEffect.transform.parent = effectsTransform;
+				shootingEffect.transform.parent = effectsTransform;
 			}
 			if (firingAudioSource != null)
 			{
