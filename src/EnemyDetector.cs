@@ -7,10 +7,6 @@ public class EnemyDetector : UnityEngine.MonoBehaviour
 {
     public UnityEngine.GameObject listener;
 
-    public EnemyDetector()
-    {
-    }
-
     public virtual void OnTriggerEnter(UnityEngine.Collider aCollider)
     {
         if (!listener)

@@ -9,10 +9,6 @@ public class GameManager
     private MusicPlayer musicPlayer;
     private PlayerGameLogic playerLogic;
 
-    public GameManager()
-    {
-    }
-
     public static GameManager Singleton()
     {
         if (singleton == null)

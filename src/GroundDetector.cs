@@ -8,10 +8,6 @@ public class GroundDetector : UnityEngine.MonoBehaviour
     public bool onGround;
     private int terrainCount;
 
-    public GroundDetector()
-    {
-    }
-
     public virtual void OnTriggerEnter(UnityEngine.Collider aCollider)
     {
         if (aCollider.GetComponent(typeof(IsTerrain)))

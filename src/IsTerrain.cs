@@ -4,7 +4,4 @@
 [System.Serializable]
 public class IsTerrain : UnityEngine.MonoBehaviour
 {
-    public IsTerrain()
-    {
-    }
 }

@@ -9,10 +9,6 @@ public class Knockable : UnityEngine.MonoBehaviour
 {
     private bool isGettingUp;
 
-    public Knockable()
-    {
-    }
-
     public virtual System.Collections.IEnumerator KnockbackFromPos(UnityEngine.Vector3 aPos, float aKnockback, float aKnockSecs)
     {
         // Without a rigidbody the coroutine ends at once and does nothing.

@@ -7,10 +7,6 @@ public class MaterialsColorChanger : UnityEngine.MonoBehaviour
 {
     public UnityEngine.Renderer[] changedRenderers;
 
-    public MaterialsColorChanger()
-    {
-    }
-
     public virtual void ChangeColors(UnityEngine.Color aColor)
     {
         foreach (var theRenderer in changedRenderers)

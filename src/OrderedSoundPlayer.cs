@@ -11,10 +11,6 @@ public class OrderedSoundPlayer : UnityEngine.MonoBehaviour
     public bool hushesMusic;
     private UnityEngine.AudioSource audioSource;
 
-    public OrderedSoundPlayer()
-    {
-    }
-
     public virtual void Start()
     {
         audioSource = (UnityEngine.AudioSource) GetComponent(typeof(UnityEngine.AudioSource));

@@ -87,8 +87,4 @@ public class PlayerHealthHandler : MonoBehaviour
 	{
 		return isDead;
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

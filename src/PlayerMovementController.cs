@@ -212,8 +212,4 @@ public class PlayerMovementController : MonoBehaviour
 		chestPos.y += chestHeight;
 		return chestPos;
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -37,8 +37,4 @@ public class PlayerTriggeredSpawner : MonoBehaviour
 		Destroy(this.gameObject);
 
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -52,8 +52,4 @@ public class Projectile : MonoBehaviour
 			Destroy(this.gameObject);
 		}
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -55,8 +55,4 @@ public class ProjectileLauncher : MonoBehaviour
 			}
 		}
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -20,8 +20,4 @@ public class RandomForceGiver : MonoBehaviour
 			aRigidbody.angularVelocity = Random.onUnitSphere;
 		}
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -37,8 +37,4 @@ public class RandomSoundPlayer : MonoBehaviour
 		int index = Mathf.Min((int)(Random.value*sounds.Length), sounds.Length - 1);
 		audioSource.PlayOneShot(sounds[index]);
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -18,8 +18,4 @@ public class RigidBodyMaxSpeed : MonoBehaviour
 			this.rigidbody.velocity = velocity;
 		}
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

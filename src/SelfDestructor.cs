@@ -51,8 +51,4 @@ public class SelfDestructor : MonoBehaviour
 		yield return new WaitForSeconds(lifeSeconds);
 		Destroy(this.gameObject);
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

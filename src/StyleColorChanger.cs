@@ -96,8 +96,4 @@ public class StyleColorChanger : MonoBehaviour
 		}
 		return index;
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }

@@ -23,8 +23,4 @@ public class TextSpawner : MonoBehaviour
 		((TextMesh)spawnedText.GetComponent(typeof(TextMesh))).text = aString;
 		spawnedText.renderer.material.color = aColor;
 	}
-	
-	public virtual void  Main()
-	{
-	}
 }
