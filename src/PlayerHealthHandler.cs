@@ -34,7 +34,8 @@ public class PlayerHealthHandler : MonoBehaviour
 		var effectsPos = this.transform.position;
 		effectsPos.y += 1;
 		Instantiate(deathEffects, effectsPos,Quaternion.identity);
-		((PlayerGameLogic)GetComponent(typeof(PlayerGameLogic))).StartCoroutine(((PlayerGameLogic)GetComponent(typeof(PlayerGameLogic))).OnDeath());
+		PlayerGameLogic gameLogic = (PlayerGameLogic)GetComponent(typeof(PlayerGameLogic));
+		gameLogic.StartCoroutine(gameLogic.OnDeath());
 		// Zero scale hides the model while the object stays alive, so the OnDeath coroutine
 		// started on it keeps running.
 		this.transform.localScale = Vector3.zero;
